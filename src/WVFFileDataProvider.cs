@@ -92,7 +92,7 @@ namespace MelviRix.Data.WVFFile
 					int minsize = 0;
 					for (int n = 0; n < deviceInfo.tagInfos.Count; n++)
 					{
-						WVFTagInfo wtag = deviceInfo.tagInfos[n];
+						WVFTraceInfo wtag = deviceInfo.tagInfos[n];
 						// A BlockSize of zero never becomes the minimum, because zero is treated
 						// as "not yet set". Example: sizes 500, 0 and 300 give 300.
 						if (minsize == 0 || minsize > wtag.blockSize)
@@ -238,8 +238,8 @@ namespace MelviRix.Data.WVFFile
 			for (int n = 0; n < tags.Count; n++)
 			{
 				TagInfo tagInfo = tags[n];
-				WVFTagInfo wtagInfo = new WVFTagInfo();
-				wtagInfo.name = tagInfo.tagComment;
+				WVFTraceInfo wtagInfo = new WVFTraceInfo();
+				wtagInfo.traceName = tagInfo.tagComment;
 				wtagInfo.vResolution = scales[n];
 				wtagInfo.vOffset = offsets[n];
 				wtagInfo.vUnit = tagInfo.channelInfo.unit;
@@ -287,7 +287,7 @@ namespace MelviRix.Data.WVFFile
 			for (int n = 0; n < channels.Count; n++)
 			{
 				FastChannelData channel = (FastChannelData)channels[n];
-				WVFTagInfo tag = device.tagInfos[n];
+				WVFTraceInfo tag = device.tagInfos[n];
 				channel.Scale = tag.vResolution;
 				channel.Offset = tag.vOffset;
 			}
@@ -295,7 +295,7 @@ namespace MelviRix.Data.WVFFile
 		/// <summary>
 		/// The channel number is one-based, so trace index 0 becomes channel 1.
 		/// </summary>
-		private static TagInfo Convert(int wtagIndex, WVFTagInfo wtag)
+		private static TagInfo Convert(int wtagIndex, WVFTraceInfo wtag)
 		{
 			TagInfo tagInfo = new TagInfo()
 			{
@@ -304,8 +304,8 @@ namespace MelviRix.Data.WVFFile
 				devChNo = (wtagIndex + 1),
 				dataType = 1028,
 				decimalPoint = wtag.vDecimalPoint,
-				tagNo = wtag.name,
-				tagComment = wtag.name,
+				tagNo = wtag.traceName,
+				tagComment = wtag.traceName,
 				channelInfo = new ChannelInfo()
 				{
 					no = (wtagIndex + 1),
@@ -317,8 +317,8 @@ namespace MelviRix.Data.WVFFile
 					origMax = 0,
 					rangeMin = 0,
 					rangeMax = 0,
-					tagNo = wtag.name,
-					tagComment = wtag.name,
+					tagNo = wtag.traceName,
+					tagComment = wtag.traceName,
 					unit = wtag.vUnit,
 					alarmTypes = new short[4],
 					alarmValues = new double[4]
