@@ -95,7 +95,7 @@ namespace MelviRix.Data.WVFFile
 						WVFTraceInfo wtag = deviceInfo.tagInfos[n];
 						// A BlockSize of zero never becomes the minimum, because zero is treated
 						// as "not yet set". Example: sizes 500, 0 and 300 give 300.
-						if (minsize == 0 || minsize > wtag.blockSize)
+						if (wtag.blockSize > 0 && (minsize == 0 || minsize > wtag.blockSize))
 							minsize = wtag.blockSize;
 					}
 					fileDataNum = minsize; 
