@@ -132,7 +132,7 @@ namespace MelviRix.Data.WVFFile
 				ret = binaryFileReader.ReadData(n, startNo, requestDataNum, out readSize, out readData);
 				if (ret)
 				{
-					FastChannelData channel = GetChannel(n) as FastChannelData;
+					FastChannelData channel = GetChannel(n);
 					List<short> resolves = new List<short>();
 					for (int m = 0; m < readSize; m++)
 					{
@@ -258,7 +258,7 @@ namespace MelviRix.Data.WVFFile
 			// remaining channels unscaled.
 			for (int n = 0; n < channels.Count && n < scales.Count && n < offsets.Count; n++)
 			{
-				FastChannelData channel = channels[n] as FastChannelData;
+				FastChannelData channel = channels[n];
 				if (channel != null)
 				{
 					channel.Scale = scales[n];
@@ -286,7 +286,7 @@ namespace MelviRix.Data.WVFFile
 			CreateChannels(this.tags, 0, device.triggerTime, device.hResolution, maxDataNum, dataStatusExist, fastMode);
 			for (int n = 0; n < channels.Count; n++)
 			{
-				FastChannelData channel = (FastChannelData)channels[n];
+				FastChannelData channel = channels[n];
 				WVFTraceInfo tag = device.tagInfos[n];
 				channel.Scale = tag.vResolution;
 				channel.Offset = tag.vOffset;
