@@ -138,7 +138,7 @@ namespace MelviRix.Data.WVFFile
 					{
 						// The sample is decoded in the machine's byte order. The header's Endian
 						// flag is not consulted here.
-						short datum = BitConverter.ToInt16(readData, m * 2);
+						short datum = BitConverter.ToInt16(readData, m * WVFTraceInfo.dataSize);
 						resolves.Add(datum);
 					}
 					channel.AppendData(startNo, resolves, null);
@@ -192,7 +192,7 @@ namespace MelviRix.Data.WVFFile
 			{
 				// The sample count is the byte length divided by two. An odd trailing byte is
 				// dropped from that count.
-				ret = binaryFileWriter.AppendData(tagNo,(dataBytes.Length/2), dataBytes);
+				ret = binaryFileWriter.AppendData(tagNo, dataBytes.Length / WVFTraceInfo.dataSize, dataBytes);
 			}
 			// Data is added to memory only when the file write succeeds, so memory never holds
 			// samples that the file lacks.
