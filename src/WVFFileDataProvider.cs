@@ -133,15 +133,14 @@ namespace MelviRix.Data.WVFFile
 				if (ret)
 				{
 					FastChannelData channel = GetChannel(n);
-					List<short> resolves = new List<short>();
+					List<short> values = new List<short>();
 					for (int m = 0; m < readSize; m++)
 					{
 						// The sample is decoded in the machine's byte order. The header's Endian
 						// flag is not consulted here.
-						short datum = BitConverter.ToInt16(readData, m * WVFTraceInfo.dataSize);
-						resolves.Add(datum);
+						values.Add(BitConverter.ToInt16(readData, m * WVFTraceInfo.dataSize));
 					}
-					channel.AppendData(startNo, resolves, null);
+					channel.AppendData(startNo, values, null);
 					channel.CompressData();
 					// This is overwritten once per channel, so the value left is the one from the
 					// last channel read.
