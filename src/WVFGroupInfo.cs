@@ -60,8 +60,8 @@ namespace MelviRix.Data.WVFFile
 			List<string> hResolution = null;
 			List<string> hOffset = null;
 			List<string> hUnit = null;
-			List<string> Date = null;
-			List<string> Time = null;
+			List<string> date = null;
+			List<string> time = null;
 			List<string> vDecimalPoint = null;
 			lineNo++;
 			if (ret)
@@ -138,12 +138,12 @@ namespace MelviRix.Data.WVFFile
 			lineNo++;
 			if (ret)
 			{
-				ret = ParamStringHelper.ParseLine(lines[lineNo], "Date", out Date);
+				ret = ParamStringHelper.ParseLine(lines[lineNo], "Date", out date);
 			}
 			lineNo++;
 			if (ret)
 			{
-				ret = ParamStringHelper.ParseLine(lines[lineNo], "Time", out Time);
+				ret = ParamStringHelper.ParseLine(lines[lineNo], "Time", out time);
 			}
 			lineNo++;
 			if (ret)
@@ -181,7 +181,7 @@ namespace MelviRix.Data.WVFFile
 						hResolution = (hResolution[n] == "?" ? 1.0 : double.Parse(hResolution[n])),
 						hOffset = (hOffset[n] == "?" ? 0.0 : double.Parse(hOffset[n])),
 						hUnit = (hUnit[n] == "?" ? "" : hUnit[n]),
-						triggerTime = DateTime.Parse(Date[n] + " " + Time[n])
+						triggerTime = DateTime.Parse(date[n] + " " + time[n])
 					};
 					// A present but shorter vDecimalPoint list throws an index error, which makes
 					// the whole group fail.
