@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using MelviRix.Data.WVFFile;
 using MelviRix.Log;
 using System.Text;
 

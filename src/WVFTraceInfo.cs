@@ -1,5 +1,4 @@
 using System;
-using MelviRix.Log;
 
 namespace MelviRix.Data.WVFFile
 {
